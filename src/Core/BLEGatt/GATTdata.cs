@@ -1,0 +1,9 @@
+namespace TTManager.Core.BLEGatt
+{
+    /// <summary>
+    /// Declares no members, so it holds no data.
+    /// </summary>
+    public class GATTdata
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+
+namespace TTManager.Task
+{
+    /// <summary>
+    /// Declares no members, so it holds no state or behaviour.
+    /// </summary>
+    public class BleGattTask
+    {
+    }
+}

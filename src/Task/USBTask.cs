@@ -1,0 +1,21 @@
+using Tecno.Bluetooth.USB;
+using TTManager;
+
+namespace TTManager.Task
+{
+    public class USBTask : TTask
+    {
+        public void StartTask()
+        { 
+            UsbShareService.Instance.Start();
+        }
+
+        /// <summary>
+        /// Stops the NSD helper through Dispose; the singleton itself stays in place.
+        /// </summary>
+        public void StopTask()
+        {
+            UsbShareService.Instance.Dispose();
+        }
+    }
+}
