@@ -1,6 +1,13 @@
 namespace TTManager
 {
     /// <summary>
+    /// TTaskBus finds handler classes in the entry assembly by this marker.
+    /// </summary>
+    public interface ITaskHandler
+    {
+    }
+
+    /// <summary>
     /// The bus finds these methods by name and builds a new handler per call through a
     /// parameterless constructor.
     /// </summary>

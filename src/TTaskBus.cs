@@ -13,10 +13,9 @@ namespace TTManager
     {
         private readonly ConcurrentDictionary<Type, List<Type>> _eventAndHandlerMapping;
         /// <summary>
-        /// Each read builds a new bus and rescans the assembly, so types added with RegisterTask on
-        /// one instance do not carry over to the next.
+        /// One bus for the whole program, so types added with RegisterTask stay for every dispatch.
         /// </summary>
-        public static TTaskBus Default { get { return new TTaskBus(); } }
+        public static TTaskBus Default { get; } = new TTaskBus();
         public TTaskBus()
         {
             _eventAndHandlerMapping = new ConcurrentDictionary<Type, List<Type>>();

@@ -1,4 +1,4 @@
-using Tecno.Bluetooth.USB;
+using TTManger.Module.USB;
 using TTManager;
 
 namespace TTManager.Task
