@@ -31,23 +31,35 @@ namespace TTManagerTests
 
     public class BleHandlerA : ITaskHandler<BleScanTask>
     {
-        public void ChangeConnectState(BleScanTask taskData, TaskState connectState) { Received.Add(this, taskData, connectState); }
+        public void ChangeConnectState(BleScanTask taskData, TaskState connectState)
+        {
+            Received.Add(this, taskData, connectState);
+        }
 
-        public void TaskReceiveMessage(BleScanTask taskData, string json) { Received.Add(this, taskData, json); }
+        public void TaskReceiveMessage(BleScanTask taskData, string json)
+        {
+            Received.Add(this, taskData, json);
+        }
     }
 
-    public class BleHandlerB : ITaskHandler<BleScanTask>
+    /// <summary>
+    /// A second handler of the same task type; it records under its own name.
+    /// </summary>
+    public class BleHandlerB : BleHandlerA
     {
-        public void ChangeConnectState(BleScanTask taskData, TaskState connectState) { Received.Add(this, taskData, connectState); }
-
-        public void TaskReceiveMessage(BleScanTask taskData, string json) { Received.Add(this, taskData, json); }
     }
 
     public class P2PHandler : ITaskHandler<P2PTask>
     {
-        public void ChangeConnectState(P2PTask taskData, TaskState connectState) { Received.Add(this, taskData, connectState); }
+        public void ChangeConnectState(P2PTask taskData, TaskState connectState)
+        {
+            Received.Add(this, taskData, connectState);
+        }
 
-        public void TaskReceiveMessage(P2PTask taskData, string json) { Received.Add(this, taskData, json); }
+        public void TaskReceiveMessage(P2PTask taskData, string json)
+        {
+            Received.Add(this, taskData, json);
+        }
     }
 
     /// <summary>
@@ -55,8 +67,14 @@ namespace TTManagerTests
     /// </summary>
     public class PlainBleHandler
     {
-        public void ChangeConnectState(BleScanTask taskData, TaskState connectState) { Received.Add(this, taskData, connectState); }
+        public void ChangeConnectState(BleScanTask taskData, TaskState connectState)
+        {
+            Received.Add(this, taskData, connectState);
+        }
 
-        public void TaskReceiveMessage(BleScanTask taskData, string json) { Received.Add(this, taskData, json); }
+        public void TaskReceiveMessage(BleScanTask taskData, string json)
+        {
+            Received.Add(this, taskData, json);
+        }
     }
 }
