@@ -11,7 +11,8 @@ namespace TTManager.Task
         }
 
         /// <summary>
-        /// Stops the NSD helper through Dispose; the singleton itself stays in place.
+        /// Stops the NSD helper and the share-change handling through Dispose; the singleton itself
+        /// stays in place.
         /// </summary>
         public void StopTask()
         {

@@ -11,20 +11,16 @@ using Xunit;
 namespace TTManagerTests
 {
     /// <summary>
-    /// UsbShareService is one instance and Start subscribes again on each call, so the tests share
-    /// one class, started once. A listener on loopback stands for the phone.
+    /// UsbShareService is one instance, so the tests share one class; each starts the task and
+    /// stops it at the end. A listener on loopback stands for the phone.
     /// </summary>
     public class UsbShareTests : IDisposable
     {
         private readonly TcpListener _phone = new TcpListener(IPAddress.Loopback, 0);
 
-        static UsbShareTests()
-        {
-            new USBTask().StartTask();
-        }
-
         public UsbShareTests()
         {
+            new USBTask().StartTask();
             _phone.Start();
             UsbShareService.Instance.P2PPort = ((IPEndPoint)_phone.LocalEndpoint).Port;
             DirectMonitorManager.Instance.UsbAdapterName = "lo";

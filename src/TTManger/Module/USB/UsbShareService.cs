@@ -163,6 +163,7 @@ namespace TTManger.Module.USB
         #region IDisposable接口
         public void Dispose()
         {
+            DirectMonitorManager.Instance.UsbShareChangedAction -= Instance_UsbShareChanged;
             NsdUSBHelper.Instance.Stop();
         }
         #endregion
