@@ -89,9 +89,9 @@ namespace TTManger.Module.USB
 
             IPAddress localIP =  Dns.GetHostEntry(Dns.GetHostName())
                 .AddressList.FirstOrDefault(t => t.AddressFamily == AddressFamily.InterNetwork);
-            string hashUSBStr = string.Empty;
+            string usbIp = string.Empty;
 
-            if (string.IsNullOrWhiteSpace(hashUSBStr))
+            if (string.IsNullOrWhiteSpace(usbIp))
             {
                 //连接USB网络,等待连接完成
                 bool isWhile = true;
@@ -116,14 +116,14 @@ namespace TTManger.Module.USB
                     //USB连接成功，但手机作为Server通过NSD设置了P2P IP,以ServerIP为准
                     if (!string.IsNullOrWhiteSpace(P2PRemoteIp))
                     {
-                        hashUSBStr = P2PRemoteIp;
-                        Log.ETag("NSD", "跳出循环 NSD ip地址为: " + hashUSBStr);
+                        usbIp = P2PRemoteIp;
+                        Log.ETag("NSD", "跳出循环 NSD ip地址为: " + usbIp);
                         isWhile = false;
                         break;
                     }
 
-                    var isLocalIpHashSuccess = DirectMonitorManager.Instance.GetUSBLocalIp(); //Client获取本地IP
-                    if (!isLocalIpHashSuccess.Item1)
+                    var localIpResult = DirectMonitorManager.Instance.GetUSBLocalIp(); //Client获取本地IP
+                    if (!localIpResult.Item1)
                     {
                         Log.ETag("直连", $"当前IP地址为空，尝试重新连接。当前连接次数：{tryIndex}");
                         Thread.Sleep(500);
@@ -131,8 +131,8 @@ namespace TTManger.Module.USB
                     }
                     else
                     {
-                        Log.ETag("直连", $"当前IP地址为: {isLocalIpHashSuccess.Item2}");
-                        hashUSBStr = isLocalIpHashSuccess.Item2;
+                        Log.ETag("直连", $"当前IP地址为: {localIpResult.Item2}");
+                        usbIp = localIpResult.Item2;
                         isWhile = false;
                         break;
                     }
@@ -147,12 +147,12 @@ namespace TTManger.Module.USB
 
             if (string.IsNullOrWhiteSpace(P2PRemoteIp))
             {
-                P2PRemoteIp = hashUSBStr;
+                P2PRemoteIp = usbIp;
             }
             
-            Log.DTag("直连", $"直连 USB IP:{hashUSBStr} PORT:{P2PPort}");
+            Log.DTag("直连", $"直连 USB IP:{usbIp} PORT:{P2PPort}");
             // Connects to the chosen address on P2PPort.
-            NsdUSBHelper.Instance.SocketConnectTask(hashUSBStr, P2PPort);
+            NsdUSBHelper.Instance.SocketConnectTask(usbIp, P2PPort);
         }
 
         private void StartNSDSearch()
