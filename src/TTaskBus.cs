@@ -43,7 +43,7 @@ namespace TTManager
                         }
                         else
                         {//一个事件只对应一个处理方法
-                            List<Type> types = new List<Type>() { { type } };
+                            List<Type> types = new List<Type>() { type };
                             _eventAndHandlerMapping[eventType] = types;
                         }
                     }
